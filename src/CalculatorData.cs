@@ -441,7 +441,7 @@ namespace obroren
                 StatusIndicator.Append(OperationModeString);
                 StatusIndicator.Append(" ");
             }
-            if (PaymentMode == PaymentMode.Beginning)
+            if (PaymentMode == PaymentMode.Begin)
                 StatusIndicator.Append("BEG ");
             if (DateFormat == DateFormat.DMY)
                 StatusIndicator.Append("D.MY ");
@@ -939,40 +939,5 @@ namespace obroren
                 DisplayLine1.Remove(DisplayLine1.Length - 1, 1);
             }
         }
-    }
-
-    public enum KeypadMode
-    {
-        Normal,
-        fMode,
-        gMode
-    }
-
-    public enum RegisterOperationMode
-    {
-        Normal,
-        STOMode,
-        RCLMode,
-        GTOMode
-    }
-
-    public enum PaymentMode
-    {
-        Beginning,
-        End
-    }
-
-    public enum DateFormat
-    {
-        MDY = 0,
-        DMY = 1
-    }
-
-    public enum ProgramStatus
-    {
-        None = 0,
-        Running = 1,
-        Completed = 2,
-        ErrorOccured = 3
     }
 }

@@ -1,10 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
-using OBROREN.Model;
 
 namespace obroren
 {
-    public class Key30 : System.Windows.Input.ICommand
+    public class Key30 : ICommand
     {
         string _key = "30";
 

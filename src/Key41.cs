@@ -1,10 +1,9 @@
 using System.Windows;
 using System.Windows.Controls;
-using OBROREN.Model;
 
 namespace obroren
 {
-    public class Key41 : System.Windows.Input.ICommand
+    public class Key41 : ICommand
     {
         string _key = "41";
 

@@ -465,7 +465,7 @@ namespace obroren
         /// Adds the key to the current program line. Ends the line only when moveToNextLine is
         /// true, so a prefix key can keep the same line open.
         /// </summary>
-        public static void AddKeyToCurrentProgramLine(CalculatorData _data, string key, bool moveToNextLine)
+        public static void AddKeyToCurrentProgramLine(CalculatorData _data, string key, bool moveToNextLine = true)
         {
             _data.AddProgramKeystroke(key);
 

@@ -5,7 +5,6 @@ using System.Windows.Media.Animation;
 using System.Windows.Navigation;
 using System.IO.IsolatedStorage;
 using Microsoft.Phone.Controls;
-using OBROREN.Model;
 using Microsoft.Phone.Shell;
 
 namespace obroren

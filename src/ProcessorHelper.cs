@@ -32,7 +32,7 @@ namespace obroren
             {
                 // In BEGIN mode each payment is one period earlier, so the payment stream is
                 // scaled by (1 + i).
-                var modebit = paymentMode == PaymentMode.BEGIN ? 1 : 0;
+                var modebit = paymentMode == PaymentMode.Begin ? 1 : 0;
                 var xpowMinusN = Math.Pow(1 + interestRate, -numberOfPeriod);
                 var xpowN = Math.Pow(1 + interestRate, numberOfPeriod);
                 
@@ -84,7 +84,7 @@ namespace obroren
             }
             else
             {
-                var modebit = paymentMode == PaymentMode.BEGIN ? 1 : 0;
+                var modebit = paymentMode == PaymentMode.Begin ? 1 : 0;
                 var xpowMinusN = Math.Pow(1 + interestRate, -numberOfPeriod);
 
                 // Dividing by -(1+i)^-n is the same as compounding forward n periods. The sign
@@ -129,7 +129,7 @@ namespace obroren
             }
             else
             {
-                var modebit = paymentMode == PaymentMode.BEGIN ? 1 : 0;
+                var modebit = paymentMode == PaymentMode.Begin ? 1 : 0;
                 var alpha = Math.Pow(1 + interestRate, numberOfPeriod);
 
                 result = -(interestRate * (futureValue + alpha * (tempPV))) / ((-1 + alpha) * (1 + interestRate * modebit));
@@ -152,7 +152,7 @@ namespace obroren
             }
             else
             {
-                var modebit = paymentMode == PaymentMode.BEGIN ? 1 : 0;
+                var modebit = paymentMode == PaymentMode.Begin ? 1 : 0;
                 var num = -(futureValue) * interestRate + payment + interestRate * payment * modebit;
                 var den = payment + interestRate * presentValue + interestRate * payment * modebit;
 
@@ -301,7 +301,7 @@ namespace obroren
 
             // In BEGIN mode the first payment is due at once. It goes fully to principal with no
             // interest, and one fewer period is left to loop over.
-            if (paymentMode == PaymentMode.BEGIN)
+            if (paymentMode == PaymentMode.Begin)
             {
                 presentValue -= payment;
                 totalPeriods--;

@@ -1,5 +1,3 @@
-using WP7Contrib.Configuration; //WP7Contrib.Core.dll
-using WP7Contrib.Configuration.IsolatedStorage;  //WP7Contrib.Services.UserSettings.dll
 using System.IO.IsolatedStorage;
 
 namespace obroren

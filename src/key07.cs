@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using obroren;
 using System.Resources;
-using System.Windows.Resources;
 
 namespace obroren
 {
