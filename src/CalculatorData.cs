@@ -64,7 +64,7 @@ namespace obroren
         /// accumulators.
         /// </summary>
         public double[] _stoRegisters = new double[20];
-        public double[] _stoNRegisters = new double[20];
+        public double[] _stoNRegisters = new double[21];
         public List<double> _statXStack = new List<double>();
         public List<double> _statYStack = new List<double>();
 
@@ -716,6 +716,9 @@ namespace obroren
                 _stoRegisters[i] = 0.0;
                 _stoNRegisters[i] = 0.0;
             }
+            // R1 to R6 hold the statistics sums, so the pairs behind them go too.
+            _statXStack.Clear();
+            _statYStack.Clear();
         }
 
         public void ClearFinancialRegisters()

@@ -124,7 +124,7 @@ namespace obroren
                                 // The computed rate is a fraction and is scaled by 100 to a
                                 // percent, so 0.085 becomes 8.5.
                                 double interestRatePerYear = ProcessorHelper.CalculateIRR(calculator) * 100;
-                                calculator.InterestRate = interestRatePerYear;
+                                calculator.InterestRate = interestRatePerYear / 100;
                                 calculator.SetXRegister(interestRatePerYear);
                                 break;
 

@@ -34,6 +34,8 @@ namespace obroren
                         case KeypadMode.Normal:
                             // The value popped from the stack becomes the new X.
                             xVal = calculatorData.PopStack();
+                            // The old X goes to Y even when stack lift is off.
+                            calculatorData.InsertXRegisterValueIntoStack = true;
                             calculatorData.SetXRegister(xVal);
                             break;
                         case KeypadMode.fMode:

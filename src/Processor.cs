@@ -130,7 +130,9 @@ namespace obroren
                 App.AppData.DisplayLine2.Append(ex.getMessage());
 
                 App.AppData.RegisterOperationMode = RegisterOperationMode.Normal;
+                App.AppData.OperationModeString = String.Empty;
                 App.AppData.KeypadMode = KeypadMode.Normal;
+                App.AppData.KeypadModeString = String.Empty;
             }
             catch
             {
@@ -138,7 +140,9 @@ namespace obroren
                 App.AppData.DisplayLine1.Append("Error");
                 App.AppData.ClearDisplayLine2Raw();
                 App.AppData.RegisterOperationMode = RegisterOperationMode.Normal;
+                App.AppData.OperationModeString = String.Empty;
                 App.AppData.KeypadMode = KeypadMode.Normal;
+                App.AppData.KeypadModeString = String.Empty;
             }
         }
 

@@ -300,10 +300,12 @@ namespace obroren
             payment = data.GetRoundedValue(payment);
 
             // In BEGIN mode the first payment is due at once. It goes fully to principal with no
-            // interest, and one fewer period is left to loop over.
-            if (paymentMode == PaymentMode.Begin)
+            // interest, and one fewer period is left to loop over. n already counts this call's
+            // payments, so the first payment is in this call only when n counts no others.
+            if (paymentMode == PaymentMode.Begin && data.NumberOfPeriod == numberOfPeriod)
             {
-                presentValue -= payment;
+                presentValue += payment;
+                accPrincipalPortion += payment;
                 totalPeriods--;
             }
 
@@ -614,8 +616,8 @@ namespace obroren
             // A coupon month at or below 0 belongs to the previous year, and one above 12 belongs
             // to the next year. These lines wrap the month into 1..12 and move the year to match.
             int pMonth = prevpm > 0 ? prevpm - 1 : prevpm + 12 - 1;  // 0 based months, so -1 to make up for dateTime.month.set
-            int nYear = nextpm < 12 ? sy : sy + 1;
-            int nMonth = nextpm < 12 ? nextpm - 1 : nextpm - 12 - 1; // 0 based months, so -1 to make up for datetime.month.set
+            int nYear = nextpm <= 12 ? sy : sy + 1;
+            int nMonth = nextpm <= 12 ? nextpm - 1 : nextpm - 12 - 1; // 0 based months, so -1 to make up for datetime.month.set
 
             var prevDate = new DateTime(pYear, pMonth + 1, md);
             var nextDate = new DateTime(nYear, nMonth + 1, md);
