@@ -472,6 +472,9 @@ namespace obroren
             if (moveToNextLine)
             {
                 _data.TerminateProgramLineInput();
+                // A complete line also completes the STO, RCL or GTO prefix it began with.
+                _data.RegisterOperationMode = RegisterOperationMode.Normal;
+                _data.OperationModeString = string.Empty;
             }
         }
 

@@ -53,7 +53,7 @@ namespace obroren
                 {
                     // The name shown in the list is the bare file name, so the folder prefix is
                     // added back here.
-                    using (IsolatedStorageFileStream stream = new IsolatedStorageFileStream("obroren\\" + fileName, System.IO.FileMode.Open, store))
+                    using (IsolatedStorageFileStream stream = new IsolatedStorageFileStream("obroren/" + fileName, System.IO.FileMode.Open, store))
                     {
 
                         using (System.IO.StreamReader reader = new System.IO.StreamReader(stream))

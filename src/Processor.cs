@@ -171,7 +171,7 @@ namespace obroren
 
         /// <summary>
         /// Carries out one program line, using the same line rules as the run loop, then shows the
-        /// line number and keys on display line 1.
+        /// line number and keys on display line 2, which the keypad refresh keeps.
         /// </summary>
         private void ProcessSSTKey()
         {
@@ -231,7 +231,7 @@ namespace obroren
                 UpdateDisplay();
             }
 
-            UpdateDisplayLine1(currentProgramLineIndex + "-    " + currentProgramLine);
+            App.AppData.SetDisplayLine2(currentProgramLineIndex + "-    " + currentProgramLine);
         }
 
         private void displayErrorMessages(string code, string msg)

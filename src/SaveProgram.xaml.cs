@@ -28,7 +28,7 @@ namespace obroren
                 if (!isoStore.DirectoryExists("obroren")) isoStore.CreateDirectory("obroren");
                 // FileMode.Create overwrites an existing program file of the same name.
                 using (IsolatedStorageFileStream stream = new IsolatedStorageFileStream(
-                    @"obroren\" + filename, FileMode.Create, isoStore))
+                    "obroren/" + filename, FileMode.Create, isoStore))
                 {
                     using (StreamWriter writer = new StreamWriter(stream))
                     {

@@ -4,9 +4,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using System.Windows.Threading;
 using Microsoft.Phone.Controls;
 using Microsoft.Phone.Shell;
 using obroren;
@@ -15,6 +17,8 @@ namespace PhoneHost
 {
     public class Phone
     {
+        private readonly DispatcherSynchronizationContext _uiThread = new DispatcherSynchronizationContext();
+
         public App App { get; private set; }
 
         public PhoneApplicationPage Page
@@ -41,6 +45,7 @@ namespace PhoneHost
         /// </summary>
         public void Start()
         {
+            SynchronizationContext.SetSynchronizationContext(_uiThread);
             App = new App();
             PhoneApplicationService.Current.RaiseLaunching();
             App.RootFrame.Navigate(new Uri("/MainPage.xaml", UriKind.Relative));
@@ -76,10 +81,24 @@ namespace PhoneHost
                     App.RootFrame.GoBack();
                     break;
                 default:
-                    foreach (string key in line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)) Tap(key);
+                    foreach (string key in line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                    {
+                        Tap(key);
+                        Idle();
+                    }
                     break;
             }
+            Idle();
             return true;
+        }
+
+        /// <summary>
+        /// Lets the UI thread run what a running program hands back to it, until the program has
+        /// stopped or the condition holds.
+        /// </summary>
+        public void Idle(Func<bool> until = null)
+        {
+            _uiThread.RunUntilIdle(until);
         }
 
         /// <summary>
