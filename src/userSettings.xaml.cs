@@ -15,6 +15,11 @@ namespace obroren
             InitializeComponent();
 
             // initialize controls with current user settings
+            this.digitSeparators.SelectedIndex = UserAppSettings.Settings.DigitSeparators;
+            this.keepScreenOn.IsChecked = UserAppSettings.Settings.KeepScreenOn;
+            this.numberOfDigits.SelectedIndex = UserAppSettings.Settings.NumberOfDigits;
+            this.keyclick.IsChecked = UserAppSettings.Settings.Keyclick;
+            this.vibration.IsChecked = UserAppSettings.Settings.Vibration;
             this.numberOfDigits.SelectedItem = this.numberOfDigits.Items[this.numberOfDigits.SelectedIndex];
             this.digitSeparators.SelectedItem = this.digitSeparators.Items[this.digitSeparators.SelectedIndex];
 
