@@ -93,15 +93,15 @@ namespace Microsoft.Phone.Controls
             {
                 page = XamlLoader.CreatePage(source);
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                if (NavigationFailed != null) NavigationFailed(this, new NavigationFailedEventArgs(source, e));
+                if (NavigationFailed != null) NavigationFailed(this, new NavigationFailedEventArgs());
                 throw;
             }
 
             PhoneApplicationPage current = Content as PhoneApplicationPage;
             if (current != null) _backStack.Push(current);
-            Show(page, source);
+            Show(page);
             return true;
         }
 
@@ -110,15 +110,15 @@ namespace Microsoft.Phone.Controls
         /// </summary>
         public void GoBack()
         {
-            Show(_backStack.Pop(), null);
+            Show(_backStack.Pop());
         }
 
-        private void Show(PhoneApplicationPage page, Uri source)
+        private void Show(PhoneApplicationPage page)
         {
             Content = page;
             page.Parent = this;
             if (page.NavigationService == null) page.NavigationService = new NavigationService(this);
-            var args = new NavigationEventArgs(page, source);
+            var args = new NavigationEventArgs();
             page.OnNavigatedTo(args);
             if (Navigated != null) Navigated(this, args);
         }
@@ -176,7 +176,5 @@ namespace Microsoft.Phone.Controls
         {
             SelectedIndex = 0;
         }
-
-        public object Header { get; set; }
     }
 }

@@ -88,11 +88,9 @@ namespace System.Windows.Controls
     {
         public Grid()
         {
-            RowDefinitions = new List<RowDefinition>();
             ColumnDefinitions = new List<ColumnDefinition>();
         }
 
-        public List<RowDefinition> RowDefinitions { get; private set; }
         public List<ColumnDefinition> ColumnDefinitions { get; private set; }
 
         public static void SetRow(FrameworkElement element, int value)
@@ -115,11 +113,6 @@ namespace System.Windows.Controls
             object value;
             return element.AttachedValues.TryGetValue("Grid.Column", out value) ? (int)value : 0;
         }
-    }
-
-    public class RowDefinition : DependencyObject
-    {
-        public GridLength Height { get; set; }
     }
 
     public class ColumnDefinition : DependencyObject

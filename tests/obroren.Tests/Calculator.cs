@@ -34,6 +34,16 @@ namespace obroren.Tests
         }
 
         /// <summary>
+        /// Taps the keys, with the licence paid, on a freshly started app.
+        /// </summary>
+        public static Phone Keys(string keys)
+        {
+            Phone phone = Start(paid: true);
+            phone.Do(keys);
+            return phone;
+        }
+
+        /// <summary>
         /// Runs the start program in a process of its own, as a user does, and returns what it
         /// printed.
         /// </summary>
@@ -54,7 +64,7 @@ namespace obroren.Tests
             }
         }
 
-        public static MainPage Main(this Phone phone)
+        public static MainPage Display(this Phone phone)
         {
             return (MainPage)phone.Page;
         }

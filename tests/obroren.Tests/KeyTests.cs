@@ -10,19 +10,12 @@ namespace obroren.Tests
     {
         private static Phone Keys(string keys)
         {
-            Phone phone = Calculator.Start(paid: true);
-            phone.Do(keys);
-            return phone;
-        }
-
-        private static string Line1(string keys)
-        {
-            return Keys(keys).Main().textInput.Text;
+            return Calculator.Keys(keys);
         }
 
         private static void Shows(string expected, string keys)
         {
-            Assert.Equal(expected, Line1(keys));
+            Assert.Equal(expected, Keys(keys).Display().textInput.Text);
         }
 
         [Fact]
@@ -51,7 +44,7 @@ namespace obroren.Tests
         [Fact]
         public void DivisionByZeroShowsErrorZero()
         {
-            MainPage page = Keys("1 0 36 0 10").Main();
+            MainPage page = Keys("1 0 36 0 10").Display();
             Assert.Equal("Error 0", page.textInput.Text);
             Assert.Equal("X = 0", page.textInfo.Text);
         }
@@ -76,9 +69,9 @@ namespace obroren.Tests
         public void StoreDivideByZeroKeepsTheRegister()
         {
             Phone phone = Keys("5 44 1 0 44 10 1");
-            Assert.Equal("Error 0", phone.Main().textInput.Text);
+            Assert.Equal("Error 0", phone.Display().textInput.Text);
             phone.Do("35 45 1");
-            Assert.Equal("5.00", phone.Main().textInput.Text);
+            Assert.Equal("5.00", phone.Display().textInput.Text);
         }
 
         [Fact]
@@ -87,13 +80,13 @@ namespace obroren.Tests
             Shows("-599.55", "3 6 0 11 48 5 12 1 0 0 0 0 0 13 14");
             Shows("360.00", "3 0 43 11");
             Phone phone = Keys("43 7");
-            Assert.Contains("BEG", phone.Main().textStatus.Text);
+            Assert.Contains("BEG", phone.Display().textStatus.Text);
         }
 
         [Fact]
         public void Amortization()
         {
-            MainPage page = Keys("1 12 1 0 0 0 13 1 0 0 16 14 1 42 11").Main();
+            MainPage page = Keys("1 12 1 0 0 0 13 1 0 0 16 14 1 42 11").Display();
             Assert.Equal("-10.00", page.textInput.Text);
             Assert.Equal("Y: -90.00", page.textYValue.Text);
         }
@@ -108,7 +101,7 @@ namespace obroren.Tests
         [Fact]
         public void Bonds()
         {
-            MainPage page = Keys("4 48 7 5 12 6 48 7 5 14 4 48 2 8 2 0 0 4 36 6 48 0 4 2 0 1 8 42 21").Main();
+            MainPage page = Keys("4 48 7 5 12 6 48 7 5 14 4 48 2 8 2 0 0 4 36 6 48 0 4 2 0 1 8 42 21").Display();
             Assert.Equal("120.38", page.textInput.Text);
             Assert.Equal("Y: 2.69", page.textYValue.Text);
         }
@@ -125,13 +118,13 @@ namespace obroren.Tests
         {
             Shows("59.00", "1 48 0 1 2 0 2 6 36 3 48 0 1 2 0 2 6 43 26");
             Phone phone = Keys("43 4");
-            Assert.Contains("D.MY", phone.Main().textStatus.Text);
+            Assert.Contains("D.MY", phone.Display().textStatus.Text);
         }
 
         [Fact]
         public void Statistics()
         {
-            MainPage page = Keys("2 36 1 49 4 36 2 49 6 36 3 49 43 0").Main();
+            MainPage page = Keys("2 36 1 49 4 36 2 49 6 36 3 49 43 0").Display();
             Assert.Equal("2.00", page.textInput.Text);
             Assert.Equal("Y: 4.00", page.textYValue.Text);
         }
@@ -149,48 +142,48 @@ namespace obroren.Tests
         public void AKeyAfterAnErrorOnlyClearsIt()
         {
             Phone phone = Keys("1 0 36 0 10 5");
-            Assert.Equal("0.00", phone.Main().textInput.Text);
-            Assert.Equal("Y: 10.00", phone.Main().textYValue.Text);
+            Assert.Equal("0.00", phone.Display().textInput.Text);
+            Assert.Equal("Y: 10.00", phone.Display().textYValue.Text);
         }
 
         [Fact]
         public void IrrLeavesTheRateAsOtherKeysReadIt()
         {
             Phone phone = Keys("1 0 0 0 16 43 13 1 1 0 0 43 14 42 15");
-            Assert.Equal("10.00", phone.Main().textInput.Text);
+            Assert.Equal("10.00", phone.Display().textInput.Text);
             phone.Do("45 12");
-            Assert.Equal("10.00", phone.Main().textInput.Text);
+            Assert.Equal("10.00", phone.Display().textInput.Text);
             phone.Do("42 13");
             Assert.Equal(0, App.AppData.XRegisterValue, 6);
             phone.Do("42 15");
-            Assert.Equal("10.00", phone.Main().textInput.Text);
+            Assert.Equal("10.00", phone.Display().textInput.Text);
         }
 
         [Fact]
         public void AmortizationInBeginModePaysTheFirstPaymentToPrincipalOnce()
         {
             Phone phone = Keys("43 7 1 12 1 0 0 0 13 1 0 0 16 14 1 42 11");
-            Assert.Equal("0.00", phone.Main().textInput.Text);
-            Assert.Equal("Y: -100.00", phone.Main().textYValue.Text);
+            Assert.Equal("0.00", phone.Display().textInput.Text);
+            Assert.Equal("Y: -100.00", phone.Display().textYValue.Text);
             Assert.Equal(900, App.AppData.PresentValue);
             phone.Do("1 42 11");
-            Assert.Equal("-9.00", phone.Main().textInput.Text);
-            Assert.Equal("Y: -91.00", phone.Main().textYValue.Text);
+            Assert.Equal("-9.00", phone.Display().textInput.Text);
+            Assert.Equal("Y: -91.00", phone.Display().textYValue.Text);
         }
 
         [Fact]
         public void TheTwentiethCashFlowKeepsItsCount()
         {
             Phone phone = Keys("1 9 11 5 43 14 3 43 15");
-            Assert.Equal("3.00", phone.Main().textInput.Text);
+            Assert.Equal("3.00", phone.Display().textInput.Text);
             phone.Do("45 43 15");
-            Assert.Equal("N(20) = 3", phone.Main().textInfo.Text);
+            Assert.Equal("N(20) = 3", phone.Display().textInfo.Text);
         }
 
         [Fact]
         public void ExchangeKeepsTheOldXWhenStackLiftIsOff()
         {
-            MainPage page = Keys("1 36 2 36 34").Main();
+            MainPage page = Keys("1 36 2 36 34").Display();
             Assert.Equal("2.00", page.textInput.Text);
             Assert.Equal("Y: 2.00", page.textYValue.Text);
             Assert.Equal("Z: 1.00", page.textZValue.Text);
@@ -205,7 +198,7 @@ namespace obroren.Tests
         [Fact]
         public void BondWithADecemberCoupon()
         {
-            MainPage page = Keys("5 12 6 14 9 48 1 5 2 0 0 4 36 6 48 1 5 2 0 1 0 42 21").Main();
+            MainPage page = Keys("5 12 6 14 9 48 1 5 2 0 0 4 36 6 48 1 5 2 0 1 0 42 21").Display();
             Assert.Equal("104.93", page.textInput.Text);
             Assert.Equal("Y: 1.51", page.textYValue.Text);
         }
@@ -213,11 +206,11 @@ namespace obroren.Tests
         [Fact]
         public void AnErrorClearsThePendingPrefixFromTheStatus()
         {
-            MainPage page = Keys("0 44 10 1").Main();
+            MainPage page = Keys("0 44 10 1").Display();
             Assert.Equal("Error 0", page.textInput.Text);
             Assert.DoesNotContain("STO", page.textStatus.Text);
 
-            page = Keys("43 0").Main();
+            page = Keys("43 0").Display();
             Assert.Equal("Error 2", page.textInput.Text);
             Assert.DoesNotContain("g", page.textStatus.Text);
         }

@@ -19,7 +19,7 @@ namespace obroren.Tests
     {
         private static double KeypadOffset(Phone phone)
         {
-            return ((TranslateTransform)phone.Main().KeypadGrid.RenderTransform).X;
+            return ((TranslateTransform)phone.Display().KeypadGrid.RenderTransform).X;
         }
 
         [Fact]
@@ -37,12 +37,12 @@ namespace obroren.Tests
             phone.Do("tap buttonSwitch");
             Assert.Equal(0, KeypadOffset(phone));
 
-            Image key = (Image)phone.Main().button26.Content;
+            Image key = (Image)phone.Display().button26.Content;
             key.RaiseManipulationStarted();
             key.RaiseManipulationDelta(new Point(100, 0));
             key.RaiseManipulationCompleted(new Point(800, 0));
             Assert.Equal(480, KeypadOffset(phone));
-            Assert.Equal("0.00", phone.Main().textInput.Text);
+            Assert.Equal("0.00", phone.Display().textInput.Text);
 
             phone.Do("rotate LandscapeLeft");
             phone.Do("drag 300");
@@ -53,7 +53,7 @@ namespace obroren.Tests
         public void RotationLaysThePageOut()
         {
             Phone phone = Calculator.Start();
-            MainPage page = phone.Main();
+            MainPage page = phone.Display();
             phone.Do("rotate LandscapeRight");
             Assert.Equal(67, page.button0.Width);
             Assert.Equal(158, page.button25.Height);
@@ -109,12 +109,12 @@ namespace obroren.Tests
             Assert.IsType<Purchase>(phone.Page);
             phone.Do("tap Cancel");
             Assert.IsType<MainPage>(phone.Page);
-            Assert.Equal(string.Empty, phone.Main().textStatus.Text);
+            Assert.Equal(string.Empty, phone.Display().textStatus.Text);
 
             phone = Calculator.Start(paid: true);
             phone.Do("42");
             Assert.IsType<MainPage>(phone.Page);
-            Assert.Contains("f", phone.Main().textStatus.Text);
+            Assert.Contains("f", phone.Display().textStatus.Text);
         }
 
         [Fact]
@@ -125,9 +125,9 @@ namespace obroren.Tests
             phone.Close();
             phone = new Phone();
             phone.Start();
-            Assert.Equal("123.00", phone.Main().textInput.Text);
+            Assert.Equal("123.00", phone.Display().textInput.Text);
             phone.Do("45 5");
-            Assert.Equal("123.00", phone.Main().textInput.Text);
+            Assert.Equal("123.00", phone.Display().textInput.Text);
 
             using (var file = IsolatedStorageFile.GetUserStoreForApplication().OpenFile("obrorenData", FileMode.Create))
             {
@@ -135,7 +135,7 @@ namespace obroren.Tests
             }
             phone = new Phone();
             phone.Start();
-            Assert.Equal("0.00", phone.Main().textInput.Text);
+            Assert.Equal("0.00", phone.Display().textInput.Text);
         }
 
         [Fact]

@@ -10,47 +10,47 @@ namespace obroren.Tests
     /// </summary>
     public class ProgramTests
     {
+        /// <summary>
+        /// Records the keys into a cleared program.
+        /// </summary>
         private static Phone Keys(string keys)
         {
-            Phone phone = Calculator.Start(paid: true);
-            phone.Do("42 31 42 33");
-            phone.Do(keys);
-            return phone;
+            return Calculator.Keys("42 31 42 33 " + keys);
         }
 
         [Fact]
         public void RecordingStoresEachKeyOnItsLine()
         {
             Phone phone = Keys("36");
-            Assert.Equal("01-    36", phone.Main().textInput.Text);
-            Assert.Contains("PRGM", phone.Main().textStatus.Text);
+            Assert.Equal("01-    36", phone.Display().textInput.Text);
+            Assert.Contains("PRGM", phone.Display().textStatus.Text);
             phone.Do("44 1 45 48 3 43 33 0 5");
-            Assert.Equal("04-    43 33 05", phone.Main().textInput.Text);
+            Assert.Equal("04-    43 33 05", phone.Display().textInput.Text);
             phone.Do("43 32");
-            Assert.Equal("03-    45 48 3", phone.Main().textInput.Text);
+            Assert.Equal("03-    45 48 3", phone.Display().textInput.Text);
             phone.Do("42 31");
-            Assert.DoesNotContain("PRGM", phone.Main().textStatus.Text);
+            Assert.DoesNotContain("PRGM", phone.Display().textStatus.Text);
             phone.Do("43 9");
-            Assert.Equal("99 program lines, 4 used.", phone.Main().textInfo.Text);
+            Assert.Equal("99 program lines, 4 used.", phone.Display().textInfo.Text);
             phone.Do("42 31 42 33");
-            Assert.Equal("Program cleared", phone.Main().textInfo.Text);
+            Assert.Equal("Program cleared", phone.Display().textInfo.Text);
         }
 
         [Fact]
         public void RunStopsAtTheEndOfTheProgram()
         {
             Phone phone = Keys("36 20 42 31 3 31");
-            Assert.Equal("9.00", phone.Main().textInput.Text);
+            Assert.Equal("9.00", phone.Display().textInput.Text);
         }
 
         [Fact]
         public void SingleStepCarriesOutOneLine()
         {
             Phone phone = Keys("36 20 42 31 3 32");
-            Assert.Equal("01-    36", phone.Main().textInfo.Text);
-            Assert.Equal("Y: 3.00", phone.Main().textYValue.Text);
+            Assert.Equal("01-    36", phone.Display().textInfo.Text);
+            Assert.Equal("Y: 3.00", phone.Display().textYValue.Text);
             phone.Do("32");
-            Assert.Equal("9.00", phone.Main().textInput.Text);
+            Assert.Equal("9.00", phone.Display().textInput.Text);
         }
 
         [Fact]
@@ -71,25 +71,25 @@ namespace obroren.Tests
             phone.Do("pick lbPrograms 0");
             phone.Do("tap Load");
             phone.Do("4 31");
-            Assert.Equal("16.00", phone.Main().textInput.Text);
+            Assert.Equal("16.00", phone.Display().textInput.Text);
         }
 
         [Fact]
         public void CompletedRecallLineEndsTheRecall()
         {
             Phone phone = Keys("45 13 43 35");
-            Assert.Equal("02-    43 35", phone.Main().textInput.Text);
+            Assert.Equal("02-    43 35", phone.Display().textInput.Text);
             phone = Keys("44 11 26");
-            Assert.Equal("02-    26", phone.Main().textInput.Text);
+            Assert.Equal("02-    26", phone.Display().textInput.Text);
         }
 
         [Fact]
         public void ConditionsSkipTheNextLineWhenFalse()
         {
             Phone phone = Keys("43 35 1 31 42 31 0 31");
-            Assert.Equal("1.00", phone.Main().textInput.Text);
+            Assert.Equal("1.00", phone.Display().textInput.Text);
             phone = Keys("43 35 1 31 42 31 5 31");
-            Assert.Equal("5.00", phone.Main().textInput.Text);
+            Assert.Equal("5.00", phone.Display().textInput.Text);
         }
 
         [Fact]
@@ -100,14 +100,14 @@ namespace obroren.Tests
             phone.Idle(() => App.AppData.ProgramStatue == ProgramStatus.PAUSED);
             phone.Tap("5");
             phone.Idle();
-            Assert.Equal("7.00", phone.Main().textInput.Text);
+            Assert.Equal("7.00", phone.Display().textInput.Text);
         }
 
         [Fact]
         public void ErrorDuringARunShowsError()
         {
             Phone phone = Keys("0 10 42 31 31");
-            Assert.Equal("Error", phone.Main().textInput.Text);
+            Assert.Equal("Error", phone.Display().textInput.Text);
         }
     }
 }

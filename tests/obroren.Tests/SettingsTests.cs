@@ -23,7 +23,7 @@ namespace obroren.Tests
             phone.Do("menu save");
             Assert.Equal(14, App.AppData.MaxNumberOfDigits);
             phone.Do("1 2 3 4 48 5 6 36");
-            Assert.Equal("1.234,56", phone.Main().textInput.Text);
+            Assert.Equal("1.234,56", phone.Display().textInput.Text);
 
             phone.Do("menu Settings");
             var page = (UserSettings)phone.Page;
@@ -41,12 +41,12 @@ namespace obroren.Tests
         {
             Phone phone = Calculator.Start();
             phone.Do("1 2 3 4 5 6 7 8 9 0 1 2 36");
-            Assert.Contains("     11", phone.Main().textInput.Text);
+            Assert.Contains("     11", phone.Display().textInput.Text);
             phone.Do("menu Settings");
             phone.Do("pick numberOfDigits 2");
             phone.Do("menu save");
             phone.Do("1 2 3 4 5 6 7 8 9 0 1 2 36");
-            Assert.Equal("123,456,789,012.00", phone.Main().textInput.Text);
+            Assert.Equal("123,456,789,012.00", phone.Display().textInput.Text);
         }
 
         [Fact]
