@@ -34,7 +34,15 @@ namespace PhoneHost
             string line;
             while ((line = Console.ReadLine()) != null)
             {
-                if (!phone.Do(line)) break;
+                try
+                {
+                    if (!phone.Do(line)) break;
+                }
+                catch (Exception e)
+                {
+                    // A command that names nothing on this page; the app goes on.
+                    Console.WriteLine("cannot " + line + ": " + e.Message);
+                }
                 Console.WriteLine(phone.Screen());
             }
             phone.Close();
