@@ -64,6 +64,25 @@ namespace obroren.Tests
             }
         }
 
+        /// <summary>
+        /// What the stand-ins print while the action runs.
+        /// </summary>
+        public static string Printed(Action action)
+        {
+            TextWriter console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
+        }
+
         public static MainPage Display(this Phone phone)
         {
             return (MainPage)phone.Page;

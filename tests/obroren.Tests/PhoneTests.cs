@@ -86,19 +86,8 @@ namespace obroren.Tests
         [Fact]
         public void AboutShowsTheAboutText()
         {
-            TextWriter console = Console.Out;
-            var output = new StringWriter();
-            try
-            {
-                Phone phone = Calculator.Start();
-                Console.SetOut(output);
-                phone.Do("menu About");
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            Assert.StartsWith("MessageBox: 12C Financial Calculator / Version 1.0.0", output.ToString());
+            Phone phone = Calculator.Start();
+            Assert.StartsWith("MessageBox: 12C Financial Calculator / Version 1.0.0", Calculator.Printed(() => phone.Do("menu About")));
         }
 
         [Fact]

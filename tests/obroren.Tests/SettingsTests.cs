@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Microsoft.Phone.Shell;
 using PhoneHost;
 using Xunit;
@@ -52,25 +51,12 @@ namespace obroren.Tests
         [Fact]
         public void KeysClickAndVibrateAsSet()
         {
-            TextWriter console = Console.Out;
-            var output = new StringWriter();
-            try
-            {
-                Console.SetOut(output);
-                Phone phone = Calculator.Start();
-                phone.Do("1");
-                Assert.Equal("Sound: plays sounds/click.wav" + Environment.NewLine, output.ToString());
+            Phone phone = Calculator.Start();
+            Assert.Equal("Sound: plays sounds/click.wav" + Environment.NewLine, Calculator.Printed(() => phone.Do("1")));
 
-                UserAppSettings.Settings.Keyclick = false;
-                UserAppSettings.Settings.Vibration = true;
-                output.GetStringBuilder().Clear();
-                phone.Do("2");
-                Assert.Equal("Vibrate: 7 ms" + Environment.NewLine, output.ToString());
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            UserAppSettings.Settings.Keyclick = false;
+            UserAppSettings.Settings.Vibration = true;
+            Assert.Equal("Vibrate: 7 ms" + Environment.NewLine, Calculator.Printed(() => phone.Do("2")));
         }
 
         [Fact]
