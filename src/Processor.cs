@@ -340,7 +340,9 @@ namespace obroren
                 App.AppData.DisplayLine1.Append("Error");
                 App.AppData.SetDisplayLine2("");
                 App.AppData.RegisterOperationMode = RegisterOperationMode.Normal;
+                App.AppData.OperationModeString = String.Empty;
                 App.AppData.KeypadMode = KeypadMode.Normal;
+                App.AppData.KeypadModeString = String.Empty;
             }
         }
 

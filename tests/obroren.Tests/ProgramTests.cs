@@ -106,8 +106,9 @@ namespace obroren.Tests
         [Fact]
         public void ErrorDuringARunShowsError()
         {
-            Phone phone = Keys("0 10 42 31 31");
+            Phone phone = Keys("44 10 1 42 31 0 31");
             Assert.Equal("Error", phone.Display().textInput.Text);
+            Assert.Equal("", phone.Display().textStatus.Text);
         }
     }
 }
