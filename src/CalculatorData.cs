@@ -301,7 +301,7 @@ namespace obroren
             // "12,25,2024   3".
             if (IsDateValueInXRegister)
             {
-                var str = XRegisterValue.ToString("0.000000");
+                var str = XRegisterValue.ToString("0.000000", CultureInfo.InvariantCulture);
                 var strarray = str.Split('.');
                 string dateString = "";
                 string separator = ",";
@@ -629,10 +629,11 @@ namespace obroren
                 if (DisplayLine1.ToString().Contains("E"))
                 {
                     var split = DisplayLine1.ToString().Split('E');
-                    double d1 = Convert.ToDouble(split[0]);
+                    double d1 = Convert.ToDouble(split[0], CultureInfo.InvariantCulture);
                     if (split.Length > 1)
                     {
-                        int d2 = Convert.ToInt32(split[1]);
+                        // An exponent with no digits yet counts as 0.
+                        int d2 = split[1].Trim('-').Length == 0 ? 0 : Convert.ToInt32(split[1]);
                         // The mantissa and exponent are joined with Math.Pow; for example, "1.5E3"
                         // gives 1500.
                         d = d1*Math.Pow(10, d2);
@@ -640,7 +641,7 @@ namespace obroren
                 }
                 else
                 {
-                    d = Convert.ToDouble(DisplayLine1.ToString());
+                    d = Convert.ToDouble(DisplayLine1.ToString(), CultureInfo.InvariantCulture);
                 }
                 ResetInput = true;
                 XRegisterValue = d;
@@ -734,7 +735,7 @@ namespace obroren
 
         public DateTime GetCalendarFromDouble(double x)
         {
-            var str = x.ToString("0.000000");
+            var str = x.ToString("0.000000", CultureInfo.InvariantCulture);
             string [] strSplitted = str.Split('.');
             int day;
             int month;
@@ -765,7 +766,8 @@ namespace obroren
 
         public double GetRoundedValue(double val)
         {
-            if (double.IsInfinity(val) || double.IsNaN(val))
+            // A value beyond the decimal range has no decimals left to round.
+            if (double.IsInfinity(val) || double.IsNaN(val) || Math.Abs(val) >= (double)decimal.MaxValue)
             {
                 return val;
             }

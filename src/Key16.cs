@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Input;
 
 namespace obroren
@@ -132,9 +133,8 @@ namespace obroren
                                 }
                             }
 
-                            // This parse depends on '.' being the decimal separator of the current
-                            // culture.
-                            calculator.SetXRegister(Convert.ToDouble(displayDateValue));
+                            // The text always uses '.', whatever the culture's decimal separator.
+                            calculator.SetXRegister(Convert.ToDouble(displayDateValue, CultureInfo.InvariantCulture));
                             // Marks X as holding a date so the display shows it as one.
                             calculator.IsDateValueInXRegister = true;
 

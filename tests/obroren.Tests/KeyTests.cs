@@ -1,3 +1,4 @@
+using System.Globalization;
 using PhoneHost;
 using Xunit;
 
@@ -27,6 +28,24 @@ namespace obroren.Tests
             Shows("-5.00", "5 16 36");
             Shows("0.6667", "2 36 3 10 42 4");
             Shows("1.234567     06", "1 2 3 4 5 6 7 36 42 48");
+            Shows("1.000000     30", "1 26 3 0 36");
+            Shows("1.00", "1 26 36");
+        }
+
+        [Fact]
+        public void CommaCultureReadsEntriesAndDates()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Shows("1.50", "1 48 5 36");
+                Shows("1,31,2026   6", "1 48 0 1 2 0 2 6 36 3 0 43 16");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
