@@ -52,9 +52,9 @@ namespace obroren
                                     break;
                                 case KeypadMode.gMode:
                                     calculatorData.ClearDisplayLine2Raw();
-                                    // Under g, the recalled value is X divided by 12. Example: 360
+                                    // Under g, the recalled value is n divided by 12. Example: 360
                                     // becomes 30.
-                                    double payYears = calculatorData.PopXRegister();
+                                    double payYears = calculatorData.NumberOfPeriod;
                                     calculatorData.SetXRegister(payYears / 12);
                                     break;
                             }

@@ -53,9 +53,9 @@ namespace obroren
                                     break;
                                 case KeypadMode.gMode:
                                     calculatorData.ClearDisplayLine2Raw();
-                                    // Under g, the recalled value is X times 12. Example: 30
-                                    // becomes 360.
-                                    double payYears = calculatorData.PopXRegister();
+                                    // Under g, the recalled value is the rate in percent times 12.
+                                    // Example: 0.5 becomes 6.
+                                    double payYears = calculatorData.InterestRate * 100;
                                     calculatorData.SetXRegister(payYears * 12);
                                     break;
                             }

@@ -98,6 +98,8 @@ namespace obroren.Tests
         {
             Shows("-599.55", "3 6 0 11 48 5 12 1 0 0 0 0 0 13 14");
             Shows("360.00", "3 0 43 11");
+            Shows("30.00", "3 6 0 11 5 0 45 43 11");
+            Shows("6.00", "6 43 12 5 0 45 43 12");
             Phone phone = Keys("43 7");
             Assert.Contains("BEG", phone.Display().textStatus.Text);
         }
