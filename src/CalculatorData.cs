@@ -877,9 +877,9 @@ namespace obroren
         public void MoveCurrentProgramLine(int n)
         {
             int index = ProgramLineIndex + n;
-            // Moving past the line after the last used one goes back to line 0, and moving below 0
-            // goes to the last line.
-            if (index > LastProgramLineIndex + 1)
+            // Moving past the line after the last used one, or past line 99, goes back to line 0,
+            // and moving below 0 goes to the last line.
+            if (index > LastProgramLineIndex + 1 || index > 99)
             {
                 index = 0;
             }

@@ -105,9 +105,9 @@ namespace obroren
                     bw.CancelAsync();
                     return;
                 }
-                // SST (key 32 with no prefix, outside program mode) is handled before the STOPPED
-                // check, so single-step works whatever the program status.
-                if (key == "32" && App.AppData.KeypadMode == KeypadMode.Normal && !App.AppData.IsProgramMode)//SST
+                // SST (key 32 with no prefix, outside program mode) steps only while no program
+                // runs, so it never moves the line pointer under a running program.
+                if (key == "32" && App.AppData.KeypadMode == KeypadMode.Normal && !App.AppData.IsProgramMode && App.AppData.ProgramStatue == ProgramStatus.STOPPED)//SST
                 {
                     ProcessSSTKey();
                 }
@@ -244,7 +244,7 @@ namespace obroren
 
         /// <summary>
         /// Runs the stored program line by line. It stops on R/S, on a GTO to line 0, on
-        /// cancellation, or when the line index reaches 100.
+        /// cancellation, or when the line index goes back to 0 after line 99.
         /// </summary>
         private void bw_DoWork(object sender, DoWorkEventArgs e)
         {
@@ -326,7 +326,7 @@ namespace obroren
                             break;
                         }
                     }
-                } while (App.AppData.ProgramLineIndex < 100);
+                } while (App.AppData.ProgramLineIndex != 0);
 
                 if (!worker.CancellationPending)
                 {

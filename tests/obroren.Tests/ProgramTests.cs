@@ -1,4 +1,5 @@
 using System.IO.IsolatedStorage;
+using System.Linq;
 using PhoneHost;
 using Xunit;
 
@@ -51,6 +52,25 @@ namespace obroren.Tests
             Assert.Equal("Y: 3.00", phone.Display().textYValue.Text);
             phone.Do("32");
             Assert.Equal("9.00", phone.Display().textInput.Text);
+
+            phone = Keys("36 20 42 31 3");
+            phone.Tap("31");
+            phone.Idle(() => App.AppData.ProgramStatue == ProgramStatus.RUNNING);
+            phone.Tap("32");
+            Assert.Equal("", phone.Display().textInfo.Text);
+            phone.Idle();
+            Assert.Equal("9.00", phone.Display().textInput.Text);
+        }
+
+        [Fact]
+        public void AFullProgramGoesBackToLineZero()
+        {
+            Phone phone = Keys(string.Join(" ", Enumerable.Repeat("36", 99)) + " 32");
+            Assert.Equal("00-    ", phone.Display().textInput.Text);
+            phone.Do("42 31 2 31");
+            Assert.Equal("2.00", phone.Display().textInput.Text);
+            phone.Do("31");
+            Assert.Equal("2.00", phone.Display().textInput.Text);
         }
 
         [Fact]
