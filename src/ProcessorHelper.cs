@@ -89,7 +89,7 @@ namespace obroren
 
                 // Dividing by -(1+i)^-n is the same as compounding forward n periods. The sign
                 // follows the cash-flow convention, where money paid out is negative.
-                result = (presentValue + (1 + interestRate * modebit) * payment *
+                result = (presentValue + (1 + interestRate * modebit) * tempPayment *
                     ((1 - xpowMinusN) / interestRate)) / -xpowMinusN;
             }
 
@@ -619,8 +619,9 @@ namespace obroren
             int nYear = nextpm <= 12 ? sy : sy + 1;
             int nMonth = nextpm <= 12 ? nextpm - 1 : nextpm - 12 - 1; // 0 based months, so -1 to make up for datetime.month.set
 
-            var prevDate = new DateTime(pYear, pMonth + 1, md);
-            var nextDate = new DateTime(nYear, nMonth + 1, md);
+            // A maturity day past the end of a shorter coupon month falls on that month's last day.
+            var prevDate = new DateTime(pYear, pMonth + 1, Math.Min(md, DateTime.DaysInMonth(pYear, pMonth + 1)));
+            var nextDate = new DateTime(nYear, nMonth + 1, Math.Min(md, DateTime.DaysInMonth(nYear, nMonth + 1)));
             var settlementDate = new DateTime(sy, sm, sd);
 
             // Returns the share of the coupon period still to run: days from settlement to the

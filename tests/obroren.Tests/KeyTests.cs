@@ -125,6 +125,9 @@ namespace obroren.Tests
             MainPage page = Keys("4 48 7 5 12 6 48 7 5 14 4 48 2 8 2 0 0 4 36 6 48 0 4 2 0 1 8 42 21").Display();
             Assert.Equal("120.38", page.textInput.Text);
             Assert.Equal("Y: 2.69", page.textYValue.Text);
+            page = Keys("6 12 5 14 1 48 1 5 2 0 2 1 36 2 48 2 9 2 0 2 4 42 21").Display();
+            Assert.Equal("97.19", page.textInput.Text);
+            Assert.Equal("Y: 1.90", page.textYValue.Text);
         }
 
         [Fact]
