@@ -34,6 +34,9 @@ namespace obroren
                 Indent = true
                                   ,
                 IndentChars = "\t"
+                                  ,
+                // The writer closes the stream when it is disposed, also when serializing throws.
+                CloseOutput = true
             };
             try
             {

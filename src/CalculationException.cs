@@ -16,7 +16,7 @@ namespace obroren
             type = ExceptionType.UNKNOWN;
         }
 
-        public CalculationException(ExceptionType e, string msg)
+        public CalculationException(ExceptionType e, string msg) : base(msg)
         {
             type = e;
             message = msg;

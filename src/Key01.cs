@@ -68,6 +68,11 @@ namespace obroren
 
                                     double slope, intercept, corrCoeff;
                                     ProcessorHelper.LinearRegression(calculatorData, out slope, out intercept, out corrCoeff);
+                                    // With equal y values the slope is 0 and no x can be estimated.
+                                    if (slope == 0)
+                                    {
+                                        throw new CalculationException(ExceptionType.STATISTICS, "Slope = 0");
+                                    }
                                     // The popped X is the y value whose x is estimated.
                                     double pop = calculatorData.PopXRegister();
                                     calculatorData.SaveLastX();
@@ -75,8 +80,7 @@ namespace obroren
                                     // under the estimate in Y.
                                     calculatorData.SetXRegister(corrCoeff);
 
-                                    // Example: y = 14, intercept 2, slope 3 gives x̂ = 4. A zero
-                                    // slope divides by zero here.
+                                    // Example: y = 14, intercept 2, slope 3 gives x̂ = 4.
                                     double xhat = (pop - intercept) / slope;
                                     calculatorData.SetXRegister(xhat);
                                     break;

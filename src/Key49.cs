@@ -80,10 +80,17 @@ namespace obroren
                             calculator._stoRegisters[5] -= y * y;  // ∑y* y
                             calculator._stoRegisters[6] -= x * y;  // ∑xy
 
-                            // Removes the first matching value from each list, one list at a time,
-                            // so the pairing can drift when x or y values repeat.
-                            calculator._statXStack.Remove(x);
-                            calculator._statYStack.Remove(y);
+                            // Removes the first entry whose x and y both match, so the pairs stay
+                            // together.
+                            for (int i = 0; i < calculator._statXStack.Count; i++)
+                            {
+                                if (calculator._statXStack[i] == x && calculator._statYStack[i] == y)
+                                {
+                                    calculator._statXStack.RemoveAt(i);
+                                    calculator._statYStack.RemoveAt(i);
+                                    break;
+                                }
+                            }
 
                             calculator.SetXRegister(calculator._stoRegisters[1]);    // n
                             break;

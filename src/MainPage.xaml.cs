@@ -16,7 +16,7 @@ namespace obroren
         private Button _pressedButton;
         private bool _keypadMoved;
 
-        Microsoft.Phone.Controls.PageOrientation lastOrientation;
+        Microsoft.Phone.Controls.PageOrientation lastOrientation = Microsoft.Phone.Controls.PageOrientation.PortraitUp;
         private Processor _processor = new Processor();
 
         public MainPage()

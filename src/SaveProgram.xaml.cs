@@ -38,11 +38,14 @@ namespace obroren
                         }
                     }
                 }
-                // Only a successful write leaves the page; any failure keeps the user on it with
-                // no message shown.
+                // Only a successful write leaves the page; a failure keeps the user on it and
+                // says so.
                 this.NavigationService.GoBack();
             }
-            catch { }
+            catch
+            {
+                MessageBox.Show("Failed to save the program!", "Error", MessageBoxButton.OK);
+            }
         }
 
         private void btnCancel_Click(object sender, RoutedEventArgs e)
