@@ -280,7 +280,7 @@ namespace obroren
             // The number of decimals has to be set before the pattern, because the DecimalPlaces
             // setter clears the pattern.
             DecimalPlaces = MaxNumberOfDigits;
-            ScientificFormatPattern = "0.000000E-00";
+            ScientificFormatPattern = Constants.SCIENTIFIC_FORMAT_PATTERN;
         }
 
 
@@ -516,7 +516,7 @@ namespace obroren
                         return temp;
                     }
                 }
-                return val.ToString("0.000000E-00", GetDecimalFormatSymbols(_decimalPlaces));
+                return val.ToString(Constants.SCIENTIFIC_FORMAT_PATTERN, GetDecimalFormatSymbols(_decimalPlaces));
             }
             // If there are too many digits, the decimals are cut to fit; for example, 123456.789
             // with 10 digits shows 4 decimals. If the integer part alone is still too long,
@@ -539,7 +539,7 @@ namespace obroren
                         return temp;
                     }
                 }
-                return val.ToString("0.000000E-00", GetDecimalFormatSymbols(_decimalPlaces));
+                return val.ToString(Constants.SCIENTIFIC_FORMAT_PATTERN, GetDecimalFormatSymbols(_decimalPlaces));
             }
             return temp;
         }
@@ -784,7 +784,7 @@ namespace obroren
             _program[0] = "";
             for (int i = 1; i < 100; i++)
             {
-                _program[i] = "43 33 00";
+                _program[i] = Constants.PROG_DEFAULT_LINE;
             }
             ProgramLineIndex = 0;
             LastProgramLineIndex = 0;
@@ -920,7 +920,7 @@ namespace obroren
             // filler leaves the index at 0.
             for (int i = 99; i >= 0; i--)
             {
-                if (_program[i].Trim() != "43 33 00")
+                if (_program[i].Trim() != Constants.PROG_DEFAULT_LINE)
                 {
                     LastProgramLineIndex = i;
                     break;

@@ -179,7 +179,6 @@ namespace obroren
             // converges within 200 halvings.
             var x = 1e-09;
             var x1 = 10.0;
-            var tolerance = 0.00000001;
             var maxTimesGuessess = 3;
             var iterationMax = 200;
             var x0 = x;
@@ -205,7 +204,7 @@ namespace obroren
                         var difference = (x1 - x) / 2.0;
                         // Stops when half the bracket width is under 1e-8 and returns the
                         // midpoint.
-                        if (difference < tolerance)
+                        if (difference < Constants.TOLERANCE)
                         {
                             return ((x + x1) / 2.0);
                         }
@@ -377,7 +376,7 @@ namespace obroren
             double x = data.InterestRate;
             var recursionCalcs = 0;
 
-            if (data._stoRegisters.Length > 2)
+            if (data._stoRegisters.Length > Constants.MIN_NO_CASH_FLOW_PERIODS)
             {
                 double sumOfValues = 0;
 
@@ -425,7 +424,7 @@ namespace obroren
 
                 // Newton iteration on NPV. It stops when |NPV| is at most 1e-8 and throws after
                 // 300 steps.
-                while (Math.Abs(npv) > 0.00000001 && recursionCalcs < 300)
+                while (Math.Abs(npv) > Constants.TOLERANCE && recursionCalcs < Constants.MAX_ITERATIONS)
                 {
                     
                     recursionCalcs++;
@@ -435,7 +434,7 @@ namespace obroren
                 }
             }
 
-            if (recursionCalcs >= 300)
+            if (recursionCalcs >= Constants.MAX_ITERATIONS)
             {
                 throw new CalculationException(ExceptionType.IRR_NOT_FOUND, "IRR not found");
             }
@@ -549,14 +548,14 @@ namespace obroren
             var maturity = data.GetCalendarFromDouble(data.XRegisterValue);
             var settlement = data.GetCalendarFromDouble(data.PeekStack());
 
-            for (int i = 0; i < 300; i++)
+            for (int i = 0; i < Constants.MAX_ITERATIONS; i++)
             {
                 rMidL = (to + from) / 2.0;
 
                 CalculateBondPrice(rMidL, pmt, settlement, maturity, out rMidP, out rMidB);
                 rMidDif = Math.Abs(present - rMidP);
 
-                if (rMidDif > 0.00000001)
+                if (rMidDif > Constants.TOLERANCE)
                 {
                     if (rMidP < present)
                         to = rMidL;
