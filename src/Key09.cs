@@ -48,8 +48,7 @@ namespace obroren
                                 case KeypadMode.gMode:
                                     // LastProgramLineIndex is the highest line that has been
                                     // written; the memory holds lines 1 to 99.
-                                    var lastLine = data.LastProgramLineIndex;
-                                    data.SetDisplayLine2("99 program lines, " + lastLine + " used.");
+                                    data.SetDisplayLine2("99 program lines, " + data.LastProgramLineIndex + " used.");
                                     break;
                                 case KeypadMode.fMode:
                                     // The DecimalPlaces setter also clears

@@ -54,8 +54,7 @@ namespace obroren
                                     calculatorData.ClearDisplayLine2Raw();
                                     // Under g, the recalled value is n divided by 12. Example: 360
                                     // becomes 30.
-                                    double payYears = calculatorData.NumberOfPeriod;
-                                    calculatorData.SetXRegister(payYears / 12);
+                                    calculatorData.SetXRegister(calculatorData.NumberOfPeriod / 12);
                                     break;
                             }
 

@@ -55,8 +55,7 @@ namespace obroren
                                     calculatorData.ClearDisplayLine2Raw();
                                     // Under g, the recalled value is the rate in percent times 12.
                                     // Example: 0.5 becomes 6.
-                                    double payYears = calculatorData.InterestRate * 100;
-                                    calculatorData.SetXRegister(payYears * 12);
+                                    calculatorData.SetXRegister(calculatorData.InterestRate * 100 * 12);
                                     break;
                             }
 

@@ -144,8 +144,8 @@ namespace obroren
                                 }
                                 else if (storageRegisterIndex >= 0)
                                 {
-                                    calculator._stoRegisters[(int)storageRegisterIndex] = calculator.XRegisterValue;
-                                    calculator._stoNRegisters[(int)storageRegisterIndex] = 1;
+                                    calculator._stoRegisters[storageRegisterIndex] = calculator.XRegisterValue;
+                                    calculator._stoNRegisters[storageRegisterIndex] = 1;
                                 }
                                 calculator.NumberOfPeriod = storageRegisterIndex;
                                 break;

@@ -46,8 +46,7 @@ namespace obroren
                             calculatorData.PushStack(calculatorData.PopXRegister());
                             break;
                         case KeypadMode.gMode:
-                            double lastX = calculatorData.SavedLastX;
-                            calculatorData.SetXRegister(lastX);
+                            calculatorData.SetXRegister(calculatorData.SavedLastX);
                             break;
                     }
                 }

@@ -29,14 +29,13 @@ namespace obroren
                     {
                         // Reading X first also clears InsertXRegisterValueIntoStack, so
                         // SetXRegister below overwrites X rather than pushing the old value.
-                        var temp = data.PopXRegister();
+                        var xValue = data.PopXRegister();
                         // LastX has to be saved before X is replaced with the sum.
                         data.SaveLastX();
                         // Y leaves the stack and Z and T move down; T keeps its value, so the top
                         // register is repeated.
-                        var temp2 = data.PopStack();
-                        var newX = temp + temp2;
-                        data.SetXRegister(newX);
+                        var yValue = data.PopStack();
+                        data.SetXRegister(xValue + yValue);
                     }
                     else
                     {

@@ -77,7 +77,7 @@ namespace obroren
                 if (_mainPage == null)
                 {
                     Microsoft.Phone.Controls.PhoneApplicationFrame root = App.Current.RootVisual as Microsoft.Phone.Controls.PhoneApplicationFrame;
-                    _mainPage = root.Content as Microsoft.Phone.Controls.PhoneApplicationPage as MainPage;
+                    _mainPage = root.Content as MainPage;
                 }
                 return _mainPage;
             }
@@ -149,8 +149,7 @@ namespace obroren
         private void ProcessKeyEx(String key)
         {
             int keycode;
-            Boolean b = Int32.TryParse(key, out keycode);
-            if (b && keycode >= 0 && keycode < 50)
+            if (Int32.TryParse(key, out keycode) && keycode >= 0 && keycode < 50)
             {
                 _commands[keycode].Execute(App.AppData);
             }

@@ -266,8 +266,8 @@ namespace obroren
             double sumY = data._stoRegisters[4];
             double sumY2 = data._stoRegisters[5];
             double sumXY = data._stoRegisters[6];
-            double xMean = sumX / (double)n;
-            double yMean = sumY / (double)n;
+            double xMean = sumX / n;
+            double yMean = sumY / n;
             double xSumDfSqr = 0;
             double ySumDfSqr = 0;
             double xyMultDfSum = 0;
@@ -312,7 +312,7 @@ namespace obroren
             {
                 // The interest gets the sign of the payment, so the principal portion is the
                 // payment minus the interest, with the same sign convention.
-                interestPortion = data.GetRoundedValue(Math.Abs(interestRate * presentValue) * (payment / Math.Abs(payment))); ;
+                interestPortion = data.GetRoundedValue(Math.Abs(interestRate * presentValue) * (payment / Math.Abs(payment)));
                 principalPortion = data.GetRoundedValue(payment - interestPortion);
                 presentValue = data.GetRoundedValue(presentValue + principalPortion);
                 accInterest += interestPortion;
@@ -428,8 +428,7 @@ namespace obroren
                 {
                     
                     recursionCalcs++;
-                    var xsdf = npv / IRRDerivativeSum(x, data);
-                    x -= xsdf;
+                    x -= npv / IRRDerivativeSum(x, data);
                     npv = CalculateNPV(x, data);
                 }
             }
@@ -487,7 +486,6 @@ namespace obroren
             var face = 100.0;
             // Face value is fixed at 100, so price and accrued interest come out per 100 of face,
             // and the yield is handled as a percent.
-            var pmt = payment;
             var rate = interestRate * 100.0;
 
             // Coupons are taken as semiannual (2 per year), so n counts half-year periods from
@@ -503,7 +501,7 @@ namespace obroren
             // the coupon.
             if (n < 1)
             {
-                price = 100 * (face + pmt / 2) / (100 + n * rate / 2) - (1 - n) * pmt / 2;
+                price = 100 * (face + payment / 2) / (100 + n * rate / 2) - (1 - n) * payment / 2;
             }
             else
             {
@@ -520,12 +518,12 @@ namespace obroren
 
                 for (int i = 1; i <= intN; i++)
                 {
-                    price = price + pmt / 2 / Math.Pow(1 + rate / 200, i - 1 + m);
+                    price = price + payment / 2 / Math.Pow(1 + rate / 200, i - 1 + m);
                 }
 
                 // Subtracts the accrued coupon, so the result is the price without accrued
                 // interest. This matches the accrued value returned below.
-                price = price - (Math.Ceiling(n) - n) * pmt / 2;
+                price = price - (Math.Ceiling(n) - n) * payment / 2;
             }
 
             accrued = (Math.Ceiling(n) - n) * payment / 2;
@@ -626,7 +624,7 @@ namespace obroren
             // Returns the share of the coupon period still to run: days from settlement to the
             // next coupon date over the days of the whole period. Settlement halfway through gives
             // about 0.5.
-            return (double)CalcCalendarDays(nextDate, settlementDate) / CalcCalendarDays(nextDate, prevDate);
+            return CalcCalendarDays(nextDate, settlementDate) / CalcCalendarDays(nextDate, prevDate);
         }
 
         /// <summary>
