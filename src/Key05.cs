@@ -37,7 +37,7 @@ namespace obroren
                         calculator.KeypadModeString = String.Empty;
                         // Resets the program line being built so the g prefix does not go into the
                         // recording.
-                        calculator.ResetInputProgramLine(); // extra
+                        calculator.ResetInputProgramLine();
                     }
                     else
                     {

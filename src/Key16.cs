@@ -99,11 +99,9 @@ namespace obroren
                             // Drops the start date so the result takes its place on the stack.
                             calculator.PopStack(); //go from date before
 
-                            //Second Step:
                             //Calculate Date with number of day before or after and store it in the calculatedDate var
                             calculatedDate = calculatedDate.AddDays((int)noOfDays);
 
-                            //Third Step:
                             //Put that date into display
                             string displayDateValue = "";
                             // Builds a number whose integer part is the day (D.MY) or month (M.DY)

@@ -37,7 +37,7 @@ namespace obroren
                         calculator.RegisterOperationMode = RegisterOperationMode.Normal;
                         calculator.OperationModeString = String.Empty;
                         // Needed for sequences such as STO ENG(1) + D.MY.
-                        calculator.ResetInputProgramLine(); // needed for case like STO ENG(1) + D.MY
+                        calculator.ResetInputProgramLine();
                     }
                     else
                     {
