@@ -6,7 +6,7 @@ namespace obroren
 {
     public class Key20 : ICommand
     {
-        string _key = "20"; //Multiplication
+        string _key = Keys.MULTIPLY;
         public Key20()
         {
 
@@ -55,7 +55,7 @@ namespace obroren
 
     public class Key42 : ICommand
     {
-        string _key = "42"; //f
+        string _key = Keys.f;
         public Key42()
         {
 
@@ -93,7 +93,7 @@ namespace obroren
 
     public class Key31 : ICommand
     {
-        string _key = "31";
+        string _key = Keys.RDivByS;
         public Key31()
         {
 

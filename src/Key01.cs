@@ -8,7 +8,7 @@ namespace obroren
     /// </summary>
     public class Key01 : ICommand
     {
-        private string _key = "1";
+        private string _key = Keys.ONE;
 
         public bool CanExecute(object parameter)
         {

@@ -8,7 +8,7 @@ namespace obroren
     /// </summary>
     public class Key02 : ICommand
     {
-        private string _key = "2";
+        private string _key = Keys.TWO;
 
         public bool CanExecute(object parameter)
         {

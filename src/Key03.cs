@@ -9,7 +9,7 @@ namespace obroren
     /// </summary>
     public class Key03 : ICommand
     {
-        private string _key = "3";
+        private string _key = Keys.THREE;
 
         public bool CanExecute(object parameter)
         {

@@ -6,7 +6,7 @@ namespace obroren
     // https://stackoverflow.com/questions/35926413/what-happened-to-icommand
     public class Key04 : ICommand
     {
-        private string _key = "4";
+        private string _key = Keys.FOUR;
         #region ICommand
 
         // Define your execute/CanExecute methods etc etc

@@ -9,7 +9,7 @@ namespace obroren
        /// Key code recorded into program lines and passed to every KeyHelper call; other keys use
        /// the same scheme.
        /// </summary>
-       private string _key = "6";
+       private string _key = Keys.SIX;
         #region ICommand
 
         // Define your execute/CanExecute methods etc etc

@@ -6,7 +6,7 @@ namespace obroren
     /// </summary>
     public class Key08 : ICommand
     {
-        private string _key = "8";
+        private string _key = Keys.EIGHT;
         public bool CanExecute(object parameter)
         {
             return true;

@@ -6,7 +6,7 @@ namespace obroren
     /// </summary>
     public class Key09 : ICommand
     {
-        private string _key = "9";
+        private string _key = Keys.NINE;
         public bool CanExecute(object parameter)
         {
             return true;

@@ -9,7 +9,7 @@ namespace obroren
     /// </summary>
     public class Key11 : ICommand
     {
-        private string _key = "11";
+        private string _key = Keys.N;
 
         public bool CanExecute(object parameter)
         {

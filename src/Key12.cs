@@ -8,7 +8,7 @@ namespace obroren
     /// </summary>
     public class Key12 : ICommand
     {
-        private string _key = "12";
+        private string _key = Keys.I;
 
         public bool CanExecute(object parameter)
         {

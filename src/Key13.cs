@@ -8,7 +8,7 @@ namespace obroren
     /// </summary>
     public class Key13 : ICommand
     {
-        private string _key = "13";
+        private string _key = Keys.PV;
 
         public bool CanExecute(object parameter)
         {

@@ -6,7 +6,7 @@ namespace obroren
     // https://stackoverflow.com/questions/35926413/what-happened-to-icommand
     public class Key14 : ICommand
     {
-        private string _key = "14";
+        private string _key = Keys.PMT;
         #region ICommand
 
         // Define your execute/CanExecute methods etc etc

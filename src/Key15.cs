@@ -7,7 +7,7 @@ namespace obroren
     // https://stackoverflow.com/questions/35926413/what-happened-to-icommand
     public class Key15 : ICommand
     {
-        private string _key = "15";
+        private string _key = Keys.FV;
         #region ICommand
 
         // Define your execute/CanExecute methods etc etc

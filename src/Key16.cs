@@ -7,7 +7,7 @@ namespace obroren
     // https://stackoverflow.com/questions/35926413/what-happened-to-icommand
     public class Key16 : ICommand
     {
-        private string _key = "16";
+        private string _key = Keys.CHS;
         #region ICommand
 
         // Define your execute/CanExecute methods etc etc

@@ -8,7 +8,7 @@ namespace obroren
     /// </summary>
     public class Key22 : ICommand
     {
-        private string _key = "22";
+        private string _key = Keys.OneDIVbyX;
 
         public bool CanExecute(object parameter)
         {

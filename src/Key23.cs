@@ -8,7 +8,7 @@ namespace obroren
     /// </summary>
     public class Key23 : ICommand
     {
-        private string _key = "23";
+        private string _key = Keys.PerctT;
 
         public bool CanExecute(object parameter)
         {

@@ -8,7 +8,7 @@ namespace obroren
     /// </summary>
     public class Key24 : ICommand
     {
-        private string _key = "24";
+        private string _key = Keys.DeltaPerct;
 
         public bool CanExecute(object parameter)
         {

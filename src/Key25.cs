@@ -5,7 +5,7 @@ namespace obroren
     // https://stackoverflow.com/questions/35926413/what-happened-to-icommand
     public class Key25 : ICommand
     {
-        private string _key = "25";
+        private string _key = Keys.Perct;
         #region ICommand
 
         // Define your execute/CanExecute methods etc etc

@@ -5,7 +5,7 @@ namespace obroren
 {
     public class Key30 : ICommand
     {
-        string _key = "30";
+        string _key = Keys.MINUS;
 
         public Key30() { }
 

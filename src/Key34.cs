@@ -8,7 +8,7 @@ namespace obroren
     /// </summary>
     public class Key34 : ICommand
     {
-        private string _key = "34";
+        private string _key = Keys.xy;
 
         public bool CanExecute(object parameter)
         {

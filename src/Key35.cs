@@ -8,7 +8,7 @@ namespace obroren
     /// </summary>
     public class Key35 : ICommand
     {
-        private string _key = "35";
+        private string _key = Keys.CLX;
 
         public bool CanExecute(object parameter)
         {

@@ -8,7 +8,7 @@ namespace obroren
     /// </summary>
     public class Key36 : ICommand
     {
-        private string _key = "36";
+        private string _key = Keys.ENTER;
 
         public bool CanExecute(object parameter)
         {

@@ -6,7 +6,7 @@ namespace obroren
     /// </summary>
     public class Key40 : ICommand
     {
-        private string _key = "40";
+        private string _key = Keys.PLUS;
 
         public bool CanExecute(object parameter)
         {

@@ -5,7 +5,7 @@ namespace obroren
 {
     public class Key41 : ICommand
     {
-        string _key = "41";
+        string _key = Keys.ON;
 
         public Key41() { }
 

@@ -8,7 +8,7 @@ namespace obroren
     /// </summary>
     public class Key44 : ICommand
     {
-        private string _key = "44";
+        private string _key = Keys.STO;
 
         public bool CanExecute(object parameter)
         {

@@ -8,7 +8,7 @@ namespace obroren
     /// </summary>
     public class Key45 : ICommand
     {
-        private string _key = "45";
+        private string _key = Keys.RCL;
 
         public bool CanExecute(object parameter)
         {

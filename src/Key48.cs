@@ -7,7 +7,7 @@ namespace obroren
     // https://stackoverflow.com/questions/35926413/what-happened-to-icommand
     public class Key48 : ICommand
     {
-        private string _key = "48";
+        private string _key = Keys.DOT;
         #region ICommand
 
         // Define your execute/CanExecute methods etc etc

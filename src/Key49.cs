@@ -7,7 +7,7 @@ namespace obroren
     // https://stackoverflow.com/questions/35926413/what-happened-to-icommand
     public class Key49 : ICommand
     {
-        private string _key = "49";
+        private string _key = Keys.SIGMA;
         #region ICommand
 
         // Define your execute/CanExecute methods etc etc

@@ -10,7 +10,7 @@ namespace obroren
   /// </summary>
   public class Key33 : ICommand
   {
-    private String _key = "33";
+    private String _key = Keys.RDown;
     public bool CanExecute(object parameter)
     {
       return true;
@@ -80,7 +80,7 @@ namespace obroren
   /// </summary>
   public class Key00 : ICommand
   {
-    private String _key = "0";
+    private String _key = Keys.ZERO;
     public bool CanExecute(object parameter)
     {
       return true;
@@ -154,7 +154,7 @@ namespace obroren
   /// </summary>
   public class Key10 : ICommand
   {
-    private String _key = "10";
+    private String _key = Keys.DIV;
     public bool CanExecute(object parameter)
     {
       return true;
@@ -204,7 +204,7 @@ namespace obroren
   /// </summary>
   public class Key21 : ICommand
   {
-    private String _key = "21";
+    private String _key = Keys.yx;
 
     public bool CanExecute(object parameter)
     {
@@ -293,7 +293,7 @@ namespace obroren
   /// </summary>
   public class Key43 : ICommand
   {
-    private String _key = "43";
+    private String _key = Keys.g;
     public bool CanExecute(object parameter)
     {
       return true;
@@ -335,7 +335,7 @@ namespace obroren
   /// </summary>
   public class Key32 : ICommand
   {
-    private String _key = "32";
+    private String _key = Keys.SST;
     public bool CanExecute(object parameter)
     {
       return true;

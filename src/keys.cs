@@ -107,7 +107,7 @@ namespace obroren
         public const string MULTIPLY = "20";
 
         /// <summary>
-        /// register divided by
+        /// run/stop (R/S)
         /// </summary>
         public const string RDivByS = "31";
 
