@@ -3,8 +3,8 @@ namespace obroren
     using System.Windows.Input;
 
     /// <summary>
-    /// Key "34" handler: roll down in normal mode, clear financial registers under f, and the
-    /// g-shift test that moves the program line when X &gt; Y.
+    /// Key "34" handler: X and Y exchange in normal mode, clear financial registers under f, and
+    /// the g-shift test that moves the program line when X &gt; Y.
     /// </summary>
     public class Key34 : ICommand
     {
